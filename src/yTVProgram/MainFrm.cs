@@ -44,16 +44,16 @@ namespace yTVProgram
 		{
 			LstGrid = new OpenNETCF.Windows.Forms.ListGrid();
 
-			// The settings file sits next to the executable, named as the assembly's CodeBase plus
-			// ".xml".
-			m_AppSettings = new yCommon.yXMLAppSettings(Assembly.GetExecutingAssembly().GetName().CodeBase + ".xml");
+			// The settings file sits next to the executable, named as the local path of the
+			// assembly's CodeBase plus ".xml".
+			m_AppSettings = new yCommon.yXMLAppSettings(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath + ".xml");
   			// "tv_file" holds the last schedule file; OpenFile writes it back only after a
   			// successful load.
   			m_strFileName = m_AppSettings.GetNamedValue("common", "tv_file", true);
 			m_AppSettings.Save();
 
 			this.LstGrid.Location = new Point(2, 2);
-			this.LstGrid.Size = new Size(this.Width - 4, this.Height - 4);
+			this.LstGrid.Size = new Size(this.ClientSize.Width - 4, this.ClientSize.Height - 4);
 			this.LstGrid.EvenItemColor = this.LstGrid.BackColor;
 			this.LstGrid.EvenItemColor = Color.FloralWhite;
 			this.LstGrid.LineColor = Color.White;
@@ -581,8 +581,8 @@ namespace yTVProgram
 				// Skips directory entries (empty file name) and any entry with a ".." part.
 				if(fileName != String.Empty && !HasParentReference(theEntry.Name))
 				{
-					sUnZipFileName = directoryName + theEntry.Name;
-					FileStream streamWriter = File.Create(directoryName + theEntry.Name);
+					sUnZipFileName = Path.Combine(directoryName, theEntry.Name);
+					FileStream streamWriter = File.Create(Path.Combine(directoryName, theEntry.Name));
 
 					int size = 2048;
 					byte[] data = new byte[2048];
