@@ -681,7 +681,6 @@ namespace OpenNETCF.Windows.Forms
 			Graphics g = e.Graphics;
 			int width = ClientSize.Width - (vScroll.Visible ? vScroll.Width : 0);
 			int y = 0;
-			g.Clear(BackColor);
 			if(columnItems.ShowHeader)
 			{
 				for(int i = 0, x = 0; i < columnItems.Count; x += columnItems[i++].Width)
