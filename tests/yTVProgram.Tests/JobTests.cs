@@ -150,7 +150,6 @@ namespace yTVProgram.Tests
 		{
 			MainFrm frm = Open(Week());
 			ListGrid grid = Get<ListGrid>(frm, "LstGrid");
-			grid.Click += delegate { };
 			// Row 0 and row 3 are the channels; the header is one row high.
 			Call(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, 30, 0));
 			Call(grid, "OnClick", EventArgs.Empty);
