@@ -580,7 +580,6 @@ namespace OpenNETCF.Windows.Forms
 		public int SelectedIndex
 		{
 			get{ return selectedIndex; }
-			set{ selectedIndex = value; Invalidate(); }
 		}
 
 		/// <summary>
