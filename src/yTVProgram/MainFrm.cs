@@ -130,7 +130,7 @@ namespace yTVProgram
 			// 
 			// openFileDlg
 			// 
-			this.openFileDlg.Filter = "\"Телепрограмма (ver. 1.0 *.tv1)|*.tv1|Все файлы (*.*)|*.*\"";
+			this.openFileDlg.Filter = "Телепрограмма (ver. 1.0 *.tv1)|*.tv1|Все файлы (*.*)|*.*";
 			// 
 			// imgListToolBar
 			// 
@@ -214,7 +214,7 @@ namespace yTVProgram
 		/// </summary>
 		private void ItemClick(object sender, System.EventArgs e) 
 		{
-			if(LstGrid.RowItems.Count > LstGrid.SelectedIndex)
+			if(LstGrid.SelectedIndex >= 0 && LstGrid.RowItems.Count > LstGrid.SelectedIndex)
 			{
 				TVProgramma program = null;
 				if(LstGrid.RowItems[LstGrid.SelectedIndex].obj != null && LstGrid.RowItems[LstGrid.SelectedIndex].obj is TVProgramma)
@@ -453,6 +453,7 @@ namespace yTVProgram
 			if(System.IO.File.Exists(m_strFileName))  
 			{
 				// Готовим документ
+				TVProgramDoc oldDoc = programDoc;
 				programDoc = new TVProgramDoc();
 				System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
 				try
@@ -483,6 +484,12 @@ namespace yTVProgram
 				finally
 				{
 					System.Windows.Forms.Cursor.Current = Cursors.Default;
+				}
+				// A failed load keeps the schedule shown before it.
+				if(!bRet && oldDoc != null)
+				{
+					programDoc = oldDoc;
+					return bRet;
 				}
 
 				// Заполняем дни в меню

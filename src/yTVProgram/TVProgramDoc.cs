@@ -359,7 +359,7 @@ namespace yTVProgram
                         prevProgram.IsShowNow = true;
                         // Adds the on-air programme only when it is not already the newest
                         // filtered item or the one just before it, so it never appears twice.
-                        if (alstFiltered.Count > 1 &&  prevProgram != alstFiltered[alstFiltered.Count - 2] &&
+                        if ((alstFiltered.Count < 2 || prevProgram != alstFiltered[alstFiltered.Count - 2]) &&
                             prevProgram != showProgram)
                         {
                             if (showProgram == null)
@@ -417,10 +417,10 @@ namespace yTVProgram
                         if (prevProgram != null && prevProgram.StartTime <= dtTime && program.StartTime > dtTime)
                         {
                             prevProgram.IsShowNow = true;
-                            if (alstFiltered.Count > 1 &&  prevProgram != alstFiltered[alstFiltered.Count - 2] &&
+                            if ((alstFiltered.Count < 2 || prevProgram != alstFiltered[alstFiltered.Count - 2]) &&
                                 prevProgram != showProgram)
                             {
-                                alstFiltered.Insert(alstFiltered.Count - 1, prevProgram);
+                                alstFiltered.Insert(showProgram == null ? alstFiltered.Count : alstFiltered.Count - 1, prevProgram);
                             }
 
                         }
@@ -527,7 +527,7 @@ namespace yTVProgram
                     if (prevProgram != null &&  prevProgram.RealTime <= aDateTimeDay && prg.RealTime > aDateTimeDay)
                     {
                         prevProgram.IsShowNow = true;
-                        if (alstFiltered.Count > 1 &&  prevProgram != alstFiltered[alstFiltered.Count - 2] &&
+                        if ((alstFiltered.Count < 2 || prevProgram != alstFiltered[alstFiltered.Count - 2]) &&
                             prevProgram != showProgram)
                         {
                             if (showProgram == null)

@@ -150,7 +150,10 @@ namespace yTVProgram.Tests
 		{
 			MainFrm frm = Open(Week());
 			ListGrid grid = Get<ListGrid>(frm, "LstGrid");
-			// Row 0 and row 3 are the channels; the header is one row high.
+			// Row 0 and row 3 are the channels; the header is one row high and selects no row.
+			Call(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, 5, 0));
+			Call(grid, "OnClick", EventArgs.Empty);
+			Assert.Equal(0, grid.TopIndex);
 			Call(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, 30, 0));
 			Call(grid, "OnClick", EventArgs.Empty);
 			Assert.Equal(3, grid.TopIndex);

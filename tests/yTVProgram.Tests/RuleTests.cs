@@ -77,6 +77,9 @@ namespace yTVProgram.Tests
 			string day = Today.ToString("dd.MM ");
 			Assert.Equal("А;" + day + "11:00;" + day + "11:30;" + day + "12:30;" + day + "13:00;Б;" + day + "10:00;" + day + "12:30;", Names(list));
 			Assert.Empty(Load(Xml(Day(Today))).FilteredListByDay(Today.AddDays(1), "12:00", out chanels));
+			// "Б" has nothing within the hour; its programme on air goes under its own header.
+			list = Load(Xml(Day(Today, Chanel("А", Prog(Today.AddHours(12))), Chanel("Б", Prog(Today.AddHours(8)), Prog(Today.AddHours(15)))))).FilteredListByDay(Today, "12:00", out chanels);
+			Assert.Equal("А;" + day + "12:00;Б;" + day + "08:00;", Names(list));
 		}
 
 		[Fact]
@@ -99,10 +102,11 @@ namespace yTVProgram.Tests
 
 			Call(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, 5, 0));
 			Call(grid, "OnClick", EventArgs.Empty);
-			Assert.Equal(new int[] {-1, 0, 1}, new int[] {grid.SelectedIndex, grid.SelectedColumn, clicks});
+			Assert.Equal(new int[] {-1, 0, 2}, new int[] {grid.SelectedIndex, grid.SelectedColumn, clicks});
 
 			Assert.Null(grid.RowItems[10]);
 			Assert.Null(grid.RowItems[-1]);
+			Assert.Equal("Текст", grid.RowItems.Add("Текст").CellItems[0].Text);
 		}
 	}
 }

@@ -118,8 +118,10 @@ namespace OpenNETCF.Windows.Forms
 			Rectangle temp = this.rect;
 			temp.Width -= 1;
 			temp.Inflate(-1, 0);
-			this.graphics.DrawRectangle(new Pen(SystemColors.Highlight),
+			Pen pen = new Pen(SystemColors.Highlight);
+			this.graphics.DrawRectangle(pen,
 				temp);
+			pen.Dispose();
 
 		}
 
@@ -325,7 +327,7 @@ namespace OpenNETCF.Windows.Forms
 		{
 			// Set the item default font/color properties to match the listboxes
 			RowItem item = new RowItem();
-			CellItem cell1 = new CellItem(value, parent);
+			CellItem cell1 = item.CellItems.Add(value);
 			item.Parent = parent;
 			item.Font = parent.Font;
 			item.ForeColor = parent.ForeColor;
@@ -664,15 +666,6 @@ namespace OpenNETCF.Windows.Forms
 			}
 			Invalidate();
 			base.OnMouseDown(e);
-		}
-
-		/// <summary>
-		/// Click is raised only for a click on a row.
-		/// </summary>
-		protected override void OnClick(EventArgs e)
-		{
-			if(selectedIndex >= 0)
-				base.OnClick(e);
 		}
 
 		protected override void OnPaint(PaintEventArgs e)
