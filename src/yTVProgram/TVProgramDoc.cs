@@ -134,28 +134,23 @@ namespace yTVProgram
 
 		public bool Load()
 		{
-            XmlTextReader reader = new XmlTextReader(strFileName);
-
 			XmlDocument  xDoc = new XmlDocument();
 			// No resolver, so external DTDs and entities are not fetched while loading.
 			xDoc.XmlResolver = null;
 			xDoc.Load(strFileName);
 
-			XmlDocumentFragment xmlDocFragment = xDoc.CreateDocumentFragment();
             // Load replaces any earlier contents, and it always returns true because any failure
             // throws instead.
             alstDays.Clear();
 
 			for( int i=0; i< xDoc.DocumentElement.ChildNodes.Count; i++)
 			{
-				string s = xDoc.DocumentElement.ChildNodes[i].Name;
 				// Day elements without a name attribute are skipped together with their channels.
 				if (xDoc.DocumentElement.ChildNodes[i].Name == "day" && 
 									xDoc.DocumentElement.ChildNodes[i].Attributes["name"] != null )
 				{
                     TVDay day = new TVDay();
-					string str = xDoc.DocumentElement.ChildNodes[i].Attributes["name"].Value;
-                    day.Name = str;
+                    day.Name = xDoc.DocumentElement.ChildNodes[i].Attributes["name"].Value;
                     alstDays.Add(day);
 
 					foreach (XmlNode node in xDoc.DocumentElement.ChildNodes[i].ChildNodes)
