@@ -238,26 +238,26 @@ namespace yTVProgram
                     
                         // Yesterday's programmes come first so that one channel's list stays in
                         // time order when it crosses midnight.
-                        TVDay nextDay = FindDay(terminDay.Date.AddDays(-1d));
-                        if (nextDay != null)
+                        TVDay prevDay = FindDay(terminDay.Date.AddDays(-1d));
+                        if (prevDay != null)
                         {
-                            TVChanel nextChnl = nextDay.FindChanel(chnl.Name);
-                            if (nextChnl != null)
+                            TVChanel prevChnl = prevDay.FindChanel(chnl.Name);
+                            if (prevChnl != null)
                             {
-                                alstNegb.AddRange(nextChnl.alstProgramms);
+                                alstNegb.AddRange(prevChnl.alstProgramms);
                             }
                         }
 
                     alstNegb.AddRange(chnl.alstProgramms);
 
                     {
-                        TVDay dayPrew = FindDay(dDay.Date.AddDays(1d));
-                        if (dayPrew != null)
+                        TVDay nextDay = FindDay(dDay.Date.AddDays(1d));
+                        if (nextDay != null)
                         {
-                            TVChanel prvChnl = dayPrew.FindChanel(chnl.Name);
-                            if (prvChnl != null)
+                            TVChanel nextChnl = nextDay.FindChanel(chnl.Name);
+                            if (nextChnl != null)
                             {
-                                alstNegb.AddRange(prvChnl.alstProgramms);
+                                alstNegb.AddRange(nextChnl.alstProgramms);
                             }
                         }
                     }
@@ -267,22 +267,22 @@ namespace yTVProgram
             {
                 // If the day itself is missing, yesterday's channels are used, each followed by
                 // the programmes of the same channel two days after yesterday, that is, tomorrow.
-                TVDay nextDay = FindDay(dDay.AddDays(-1d));
-                if (nextDay != null)
+                TVDay prevDay = FindDay(dDay.AddDays(-1d));
+                if (prevDay != null)
                 {
-                    foreach (TVChanel nextChnl in nextDay.alstChanels)
+                    foreach (TVChanel prevChnl in prevDay.alstChanels)
                     {
-                        alstNegb.Add(nextChnl);
-                            alstNegb.AddRange(nextChnl.alstProgramms);
+                        alstNegb.Add(prevChnl);
+                            alstNegb.AddRange(prevChnl.alstProgramms);
 
                         {
-                            TVDay dayPrew = FindDay(nextDay.Date.AddDays(2d));
-                            if (dayPrew != null)
+                            TVDay nextDay = FindDay(prevDay.Date.AddDays(2d));
+                            if (nextDay != null)
                             {
-                                TVChanel prvChnl = dayPrew.FindChanel(nextChnl.Name);
-                                if (prvChnl != null)
+                                TVChanel nextChnl = nextDay.FindChanel(prevChnl.Name);
+                                if (nextChnl != null)
                                 {
-                                    alstNegb.AddRange(prvChnl.alstProgramms);
+                                    alstNegb.AddRange(nextChnl.alstProgramms);
                                 }
                             }
                         }
@@ -294,13 +294,13 @@ namespace yTVProgram
                 {
                     // With neither today nor yesterday present, only tomorrow's channels and
                     // programmes are listed.
-                    TVDay dayPrew = FindDay(dDay.AddDays(1d));
-                    if (dayPrew != null)
+                    TVDay nextDay = FindDay(dDay.AddDays(1d));
+                    if (nextDay != null)
                     {
-                        foreach (TVChanel prvChnl in dayPrew.alstChanels)
+                        foreach (TVChanel nextChnl in nextDay.alstChanels)
                         {
-                            alstNegb.Add(prvChnl);
-                            alstNegb.AddRange(prvChnl.alstProgramms);
+                            alstNegb.Add(nextChnl);
+                            alstNegb.AddRange(nextChnl.alstProgramms);
                         }
                     }
                 }
