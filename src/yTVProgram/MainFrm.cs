@@ -330,7 +330,7 @@ namespace yTVProgram
 		private void UpdateView(DateTime dDay, string sTime, bool bAndAfter)
 		{
 			// Both time modes filter against DateTime.Now, not dDay; dDay is used only for the
-			// whole day and for the FilteredListByDay fallback when outPosition is 0.
+			// whole day and for the FilteredListByDay fallback when programmCount is 0.
 			System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
 
 			LstGrid.RowItems.Clear();
@@ -339,31 +339,31 @@ namespace yTVProgram
 			{
 				ArrayList alstData = null;
 				int count;
-				int outPosition;
+				int programmCount;
 				if(sTime.Length == 0)
 					alstData = programDoc.FilteredListByDay(dDay, out count);
 				else if(bAndAfter)
 				{
-					alstData = programDoc.FilteredListByDayToday(DateTime.Now, out count, out outPosition);
-					if(outPosition == 0)
+					alstData = programDoc.FilteredListByDayToday(DateTime.Now, out count, out programmCount);
+					if(programmCount == 0)
 						alstData = programDoc.FilteredListByDay(dDay, sTime, out count);
 				}
 				else 
 				{
-					alstData = programDoc.FilteredListByRealTime(System.DateTime.Now, out count, out outPosition);
+					alstData = programDoc.FilteredListByRealTime(System.DateTime.Now, out count, out programmCount);
 			
-					if(outPosition == 0)
+					if(programmCount == 0)
 						alstData = programDoc.FilteredListByDay(dDay, sTime, out count);
 				}
 
 				// Counts channel rows only, to find the last channel against count.
-				int nProgrammCount = 0;
+				int nChanel = 0;
 				foreach(object oProgram in alstData)
 				{
 					if(oProgram is TVChanel)
 					{
 						// Это канал, показываем вначале
-						nProgrammCount++;
+						nChanel++;
 						TVChanel chanel = oProgram as TVChanel;
 						
 						// Делаем видимую надпись
@@ -375,7 +375,7 @@ namespace yTVProgram
 						// The last channel gets image 5 when there are several, e.g. count 3 marks
 						// the third; clicking it wraps to the first channel. A single channel
 						// keeps image 4.
-						if(count > 1 && nProgrammCount == count)
+						if(count > 1 && nChanel == count)
 							cell.ImageIndex = 5;
 						else
 							cell.ImageIndex = 4;
