@@ -193,9 +193,8 @@ namespace yTVProgram
 		static void Main() 
 		{
 
-			// Short date pattern matches TVSettings.DATE_FORMAT, e.g. 15.06.2003.
 			date_formater = new System.Globalization.CultureInfo("ru-RU", true);
-			date_formater.DateTimeFormat.ShortDatePattern = "dd.MM.yyyy";
+			date_formater.DateTimeFormat.ShortDatePattern = TVSettings.DATE_FORMAT;
 			date_formater.DateTimeFormat.DateSeparator = ".";
 
 			MainFrm mainFrm = new MainFrm();

@@ -19,7 +19,7 @@ namespace yTVProgram.Tests
 		{
 			// As in MainFrm.Main
 			MainFrm.date_formater = new CultureInfo("ru-RU", true);
-			MainFrm.date_formater.DateTimeFormat.ShortDatePattern = "dd.MM.yyyy";
+			MainFrm.date_formater.DateTimeFormat.ShortDatePattern = TVSettings.DATE_FORMAT;
 			MainFrm.date_formater.DateTimeFormat.DateSeparator = ".";
 		}
 
