@@ -566,7 +566,7 @@ namespace yTVProgram
 			}
 		}
 
-		#region - Merged Zip Archive Procs -
+		#region - Zip Archive Procs -
 
 		/// <summary>
 		/// Распаковать zip-архив и получить zip-файл
@@ -588,7 +588,7 @@ namespace yTVProgram
 				if(fileName != String.Empty && !HasParentReference(theEntry.Name))
 				{
 					sUnZipFileName = Path.Combine(directoryName, theEntry.Name);
-					FileStream streamWriter = File.Create(Path.Combine(directoryName, theEntry.Name));
+					FileStream streamWriter = File.Create(sUnZipFileName);
 
 					int size = 2048;
 					byte[] data = new byte[2048];
@@ -625,7 +625,7 @@ namespace yTVProgram
 			}
 			return false;
 		}
-		#endregion - Merged Zip Archive Procs -
+		#endregion - Zip Archive Procs -
 
 		private void miClose_Click(object sender, System.EventArgs e)
 		{
