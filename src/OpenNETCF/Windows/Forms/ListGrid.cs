@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
-using yCommon;
 
 namespace OpenNETCF.Windows.Forms
 {
@@ -327,7 +326,7 @@ namespace OpenNETCF.Windows.Forms
 		{
 			// Set the item default font/color properties to match the listboxes
 			RowItem item = new RowItem();
-			CellItem cell1 = item.CellItems.Add(value);
+			item.CellItems.Add(value);
 			item.Parent = parent;
 			item.Font = parent.Font;
 			item.ForeColor = parent.ForeColor;
@@ -365,9 +364,7 @@ namespace OpenNETCF.Windows.Forms
 				// check.
 				if (index+1 > List.Count || index < 0) return null;
 
-				RowItem rItem = (RowItem) this.List[index];
-
-				return rItem; 
+				return (RowItem) this.List[index];
 			}
 			set 
 			{
