@@ -544,9 +544,9 @@ namespace yTVProgram
 			if (sender is MenuItem)
 			{
 				// Из всех выдигаем эту кнопку, остальные убираем из выбранных
-				foreach(MenuItem mutItem in ((MenuItem)sender).Parent.MenuItems)
-					mutItem.Checked = false;
-				// Если нажата сегодняшняя национальная кнопка просотра телекпрограммы
+				foreach(MenuItem menuItem in ((MenuItem)sender).Parent.MenuItems)
+					menuItem.Checked = false;
+				// Если нажата кнопка просмотра телепрограммы на ближайшее время
 				if( (((MenuItem)sender).Text).CompareTo(CONST_STR_NOW) == 0)
 				{
 					// Only the current short time is passed; the filter itself reads DateTime.Now.
